@@ -10,8 +10,6 @@ using Syrofen.Support.Support;
 using Syrofen.Calculations.Support;
 using Syrofen.Calculations.Pressure.NumericalEngine;
 using Syrofen.Support.User.Exceptions;
-using Syrofen.Support.Extensions;
-using Syrofen.Framework;
 using System.Collections.Generic;
 
 namespace Syrofen.Calculations.Pressure.Alerts

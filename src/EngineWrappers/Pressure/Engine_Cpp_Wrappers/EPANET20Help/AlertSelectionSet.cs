@@ -1,7 +1,6 @@
 using System;
 
 using Syrofen.Domain.ModelingObjects.Water;
-using Syrofen.Domain.ModelingObjects;
 using Syrofen.Calculations.Support;
 using Syrofen.Support.Support;
 using Syrofen.Domain;

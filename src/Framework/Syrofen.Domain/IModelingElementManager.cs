@@ -1,0 +1,9 @@
+namespace Syrofen.Domain
+{
+    /// <summary>
+    /// Manages the modeling elements of one domain element type.
+    /// </summary>
+    public interface IModelingElementManager : IDomainElementManager
+    {
+    }
+}

@@ -1,0 +1,10 @@
+namespace Syrofen.Domain
+{
+    /// <summary>
+    /// Manages the scenarios of a model.
+    /// </summary>
+    public interface IScenarioManager
+    {
+        int ActiveScenarioID { get; }
+    }
+}
