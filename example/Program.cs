@@ -104,7 +104,7 @@ namespace Syrofen.Calculations.Pressure.Alerts.Example
             {
                 for (int i = 0; i < 3; i++)
                 {
-                    engine.SetNodeResults((101 + i).ToString(), pressures[step][i], 100 + pressures[step][i], 0, 0, 0, 0);
+                    engine.SetNodeResults((101 + i).ToString(), pressures[step][i], 100 + pressures[step][i], 0, 0, 0);
                 }
                 engine.SetLinkResults("201", 0, velocities[step][0], 0, 0);
                 engine.SetLinkResults("202", 0, velocities[step][1], 0, 0);

@@ -17,7 +17,7 @@ namespace Syrofen.Calculations.Pressure.NumericalEngine
         public int AddNode(string label)
         {
             m_nodeLabels.Add(label);
-            m_nodeResults.Add(new float[6]);
+            m_nodeResults.Add(new float[5]);
             return m_nodeLabels.Count;
         }
 
@@ -35,10 +35,10 @@ namespace Syrofen.Calculations.Pressure.NumericalEngine
         /// <summary>
         /// Sets the current time step's results of a node.
         /// </summary>
-        public void SetNodeResults(string label, float pressure, float totalHead, float demand, float baseDemand,
-            float tankLevel, float tankVolume)
+        public void SetNodeResults(string label, float pressure, float totalHead, float demand, float tankLevel,
+            float tankVolume)
         {
-            m_nodeResults[GetNodeIndex(label) - 1] = new float[] { pressure, totalHead, demand, baseDemand, tankLevel, tankVolume };
+            m_nodeResults[GetNodeIndex(label) - 1] = new float[] { pressure, totalHead, demand, tankLevel, tankVolume };
         }
 
         /// <summary>
@@ -69,7 +69,7 @@ namespace Syrofen.Calculations.Pressure.NumericalEngine
 
         public float TotalHead(int nodeIndex) { return NodeResult(nodeIndex, TotalHeadResult); }
 
-        public float BaseDemand(int nodeIndex) { return NodeResult(nodeIndex, BaseDemandResult); }
+        public float Demand(int nodeIndex) { return NodeResult(nodeIndex, DemandResult); }
 
         public float TankLevel(int nodeIndex) { return NodeResult(nodeIndex, TankLevelResult); }
 
@@ -127,9 +127,8 @@ namespace Syrofen.Calculations.Pressure.NumericalEngine
         private const int PressureResult = 0;
         private const int TotalHeadResult = 1;
         private const int DemandResult = 2;
-        private const int BaseDemandResult = 3;
-        private const int TankLevelResult = 4;
-        private const int TankVolumeResult = 5;
+        private const int TankLevelResult = 3;
+        private const int TankVolumeResult = 4;
         private const int FlowResult = 0;
         private const int VelocityResult = 1;
         private const int HeadlossResult = 2;

@@ -99,7 +99,7 @@ namespace Syrofen.Calculations.Pressure.Alerts.Tests
             float[] pressures = new float[] { pressure101, pressure102, pressure103 };
             for (int i = 0; i < 3; i++)
             {
-                Engine.SetNodeResults((101 + i).ToString(), pressures[i], pressures[i] + 100, 0, 0, 0, 0);
+                Engine.SetNodeResults((101 + i).ToString(), pressures[i], pressures[i] + 100, 0, 0, 0);
             }
             return Manager.CheckForHydraulicAlerts(timeStepIndex);
         }

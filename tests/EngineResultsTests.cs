@@ -105,6 +105,22 @@ namespace Syrofen.Calculations.Pressure.Alerts.Tests
         }
 
         [Fact]
+        public void AlarmOnDemandReadsTheCalculatedDemand()
+        {
+            using AlertNetwork network = new AlertNetwork();
+            network.Model.AddResultField(new ModelResultField("IdahoPressureNodeResults_Demand", "IdahoPressureNodeResults",
+                AlertNetwork.Junction, -297, UnitConversionManager.UnitIndex.GPM, "Flow"));
+            network.Alarm(101, -297);
+            network.Open();
+
+            // The engine's demand, after the patterns, is above the high alarm.
+            network.Engine.SetNodeResults("101", 50, 150, 85, 0, 0);
+            AlertMessage alarm = Assert.Single(network.Manager.CheckForHydraulicAlerts(0));
+
+            Assert.Equal((MessageKeys.Key67505ModelElementHighAlarmThreshold, 85f), (alarm.MessageKey, alarm.TargetValue));
+        }
+
+        [Fact]
         public void MessagesAreKeptPerTimeStep()
         {
             using AlertNetwork network = new AlertNetwork();

@@ -71,7 +71,7 @@ namespace Syrofen.Calculations.Pressure.Alerts
                     break;
 
                 case TargetResult.Demands:
-                    engineResult = this.EngineAdapter.BaseDemand(elementIndex);
+                    engineResult = this.EngineAdapter.Demand(elementIndex);
                     break;
 
                 case TargetResult.TotalFlows:
