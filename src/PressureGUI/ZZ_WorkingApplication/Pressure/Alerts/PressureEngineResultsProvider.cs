@@ -15,13 +15,13 @@ namespace Syrofen.Calculations.Pressure.Alerts
     public class PressureEngineResultsProvider : IEngineResultsProvider
     {
         // Numeric formatters used for the target results.
-        private const StandardNumericFormatters HeadFormatter = (StandardNumericFormatters)14;
-        private const StandardNumericFormatters FlowFormatter = (StandardNumericFormatters)15;
-        private const StandardNumericFormatters ScalarFormatter = (StandardNumericFormatters)24;
-        private const StandardNumericFormatters PressureFormatter = (StandardNumericFormatters)28;
-        private const StandardNumericFormatters VelocityFormatter = (StandardNumericFormatters)45;
-        private const StandardNumericFormatters VolumeFormatter = (StandardNumericFormatters)58;
-        private const StandardNumericFormatters HeadlossFormatter = (StandardNumericFormatters)71;
+        private const StandardNumericFormatters HeadFormatter = StandardNumericFormatters.Head;
+        private const StandardNumericFormatters FlowFormatter = StandardNumericFormatters.Flow;
+        private const StandardNumericFormatters ScalarFormatter = StandardNumericFormatters.Scalar;
+        private const StandardNumericFormatters PressureFormatter = StandardNumericFormatters.Pressure;
+        private const StandardNumericFormatters VelocityFormatter = StandardNumericFormatters.Velocity;
+        private const StandardNumericFormatters VolumeFormatter = StandardNumericFormatters.Volume;
+        private const StandardNumericFormatters HeadlossFormatter = StandardNumericFormatters.Headloss;
 
         // Target attributes that map to engine results.
         private const int DemandAttribute = -297;
