@@ -90,7 +90,7 @@ namespace Syrofen.Calculations.Pressure.Alerts
         /// <returns></returns>
         public static IResultField GetTargetResultField(IDomainDataSet domainDataSet, int scadaElementID)
         {
-            int scadaElementTypeID = 23;
+            int scadaElementTypeID = (int)DomainElementType.Scada;
             IFieldManager targetFieldMgr = ((IModelingElementManager)domainDataSet.DomainElementManager
                 (scadaElementTypeID)).DomainDataSet.FieldManager;
             string groupName = "EpaNetEngine";
@@ -160,7 +160,7 @@ namespace Syrofen.Calculations.Pressure.Alerts
         private string GetTargetResultFormatter()
         {
             IResultFieldType rFieldType = (IResultFieldType)((IDomainField)this.m_targetResultField).FieldType;
-            return ((IFieldType)rFieldType).NumericFormatterName;          
+            return rFieldType.NumericFormatterName;          
         }
 
         /// <summary>
@@ -216,7 +216,7 @@ namespace Syrofen.Calculations.Pressure.Alerts
             float resultValue, float thresholdValue, int timeStepIndex)
         {
             return new AlertMessage(messageLevel, messageKey, "AlarmMessageHandlingError",
-                                      resultValue, thresholdValue, ((Syrofen.Support.Support.IField)TargetResultField).Name, ResultUnit,
+                                      resultValue, thresholdValue, TargetResultField.Name, ResultUnit,
                                       ResultFormatterName, timeStepIndex);
         }
 
